@@ -1,0 +1,160 @@
+using GalaSoft.MvvmLight;
+using System;
+using GalaSoft.MvvmLight.Command;
+using System.Windows.Forms;
+
+
+namespace GalmeVik
+{
+    /// <summary>
+    /// Holds the destination folder and 32/64-bit choice, and keeps a stored copy of both so they
+    /// can be restored later.
+    /// </summary>
+    public class OptionsViewModel : ViewModelBase
+    {
+        string productName;
+        string lastInstallLocation;
+        string installLocation;
+        bool architectureEnabled;
+        int selectedArchitecture;
+        int lastArchitecture;
+
+        public OptionsViewModel()
+        {  
+            BrowseCommand.RaiseCanExecuteChanged();
+            selectedArchitecture = 0;
+            bool is64Bit = Is64Bit();
+            architectureEnabled = is64Bit;
+            // Index 0 means 64-bit and 1 means 32-bit; on a 32-bit OS the choice is forced to 1
+            // and the selector stays disabled.
+            selectedArchitecture = is64Bit ? 0 : 1;
+        }
+
+
+        public bool Is64Bit()
+        {
+            return Environment.Is64BitOperatingSystem;
+        }
+
+
+        /// <summary>
+        /// Sets InstallLocation to the chosen Program Files root plus the product name, replacing
+        /// any path typed or browsed before.
+        /// </summary>
+        public void changeInstallLocation(bool is64Bit)
+        {
+            string location;
+            if (is64Bit)
+                location = ProgramFiles();
+            else
+                location = ProgramFilesx86();
+            
+            InstallLocation = location + "\\" +  productName;
+        }
+
+        private static string ProgramFilesx86()
+        {
+            // This variable is set only when a 32-bit process runs on a 64-bit OS, so there
+            // "ProgramFiles(x86)" is read; otherwise plain "ProgramFiles" is returned.
+            if (!String.IsNullOrEmpty(Environment.GetEnvironmentVariable("PROCESSOR_ARCHITEW6432")))
+            {
+                return Environment.GetEnvironmentVariable("ProgramFiles(x86)");
+            }
+            return Environment.GetEnvironmentVariable("ProgramFiles");
+        }
+
+        private static string ProgramFiles()
+        {
+            string program64 = Environment.GetEnvironmentVariable("ProgramFiles");
+            // Drops the last six characters, so "C:\Program Files (x86)" becomes "C:\Program
+            // Files"; a value without that suffix is cut just the same.
+            return program64.Substring(0, program64.Length - 6);//need to remove (x86) part of the path
+        }
+
+        public string ProductName
+        {
+            get { return productName; }
+            // Spaces are stripped, so "My App" gives folder "MyApp"; a null value throws here. The
+            // new default path and architecture also become the stored values.
+            set { productName = value.Replace(" ", ""); changeInstallLocation(Is64Bit()); LastInstallLocation = installLocation;
+            LastArchitecture = selectedArchitecture;}
+        }
+
+        public string LastInstallLocation
+        {
+            get { return lastInstallLocation; }
+            set { lastInstallLocation = value;}
+        }
+
+        public string InstallLocation
+        {
+            get { return installLocation; }
+            set { installLocation = value; RaisePropertyChanged("InstallLocation"); }
+        }
+
+        public bool ArchitectureEnabled
+        {
+            get { return architectureEnabled; }
+            set { architectureEnabled = value; RaisePropertyChanged("ArchitectureEnabled"); }
+        }
+
+        public int SelectedArchitecture
+        {
+            get { return selectedArchitecture; }
+            // Changing the selection recomputes the path, so a custom folder is overwritten.
+            set { selectedArchitecture = value; RaisePropertyChanged("SelectedArchitecture"); changeInstallLocation(selectedArchitecture==0); }
+        }
+
+        public int LastArchitecture
+        {
+            get { return lastArchitecture; }
+            set { lastArchitecture = value; }
+        }
+
+        public void StoreLastInstallLocation()
+        {
+            // Writes the fields directly; neither property raises change notifications anyway.
+            lastInstallLocation = installLocation;
+            lastArchitecture = selectedArchitecture;
+        }
+
+        public void RestoreLastInstallLocation()
+        {
+            InstallLocation = lastInstallLocation;
+            // Order matters: setting the architecture recomputes InstallLocation, so the restored
+            // path is replaced by the default for that architecture.
+            SelectedArchitecture = lastArchitecture;
+        }
+
+        private void Browse()
+        {
+            FolderBrowserDialog dialog = new FolderBrowserDialog();
+            dialog.Description = "Select a destination folder";
+            dialog.ShowNewFolderButton = true;
+
+            var result = dialog.ShowDialog();
+
+            if (result == DialogResult.OK)
+            {
+                InstallLocation = dialog.SelectedPath;
+            }
+        }
+
+        RelayCommand browseCommand;
+        /// <summary>
+        /// Gets the UI command to browse for a destination folder
+        /// </summary>
+        public RelayCommand BrowseCommand
+        {
+            get
+            {
+                return browseCommand
+                    ?? (browseCommand = new RelayCommand(
+                      () =>
+                      {
+                          Browse();
+                      }));
+            }
+        }
+    }
+}
