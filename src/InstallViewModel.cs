@@ -86,7 +86,7 @@ namespace GalmeVik
 				// installEnabled. With version "GalmeVik", not upgrading and installEnabled false:
 				// "Setup will uninstall GalmeVik from your computer. Click uninstall to continue."
 				string install_action = isUpgrade ? @"upgrade to" : installEnabled ? @"install" : @"uninstall";
-				InstallText = @"Setup will " + install_action + @" " + version + " " + (installEnabled ? @"on" : @"from") + @" your computer. Click " + install_action + @" to continue." + (installEnabled ? @" Click options to select the install directory." : "");
+				InstallText = @"Setup will " + install_action + @" " + version + " " + (installEnabled ? @"on" : @"from") + @" your computer. Click " + (isUpgrade ? @"upgrade" : install_action) + @" to continue." + (installEnabled ? @" Click options to select the install directory." : "");
 				// Same rule for the module heading, e.g. "Modules to upgrade / install" when
 				// upgrading.
 				install_action = isUpgrade ? @"upgrade / install" : installEnabled ? @"install" : @"uninstall";

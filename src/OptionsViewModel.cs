@@ -120,10 +120,10 @@ namespace GalmeVik
 
         public void RestoreLastInstallLocation()
         {
-            InstallLocation = lastInstallLocation;
-            // Order matters: setting the architecture recomputes InstallLocation, so the restored
-            // path is replaced by the default for that architecture.
+            // Order matters: setting the architecture recomputes InstallLocation, so the stored
+            // path is put back after it.
             SelectedArchitecture = lastArchitecture;
+            InstallLocation = lastInstallLocation;
         }
 
         private void Browse()
