@@ -2,6 +2,8 @@ using System;
 using System.Windows.Threading;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 
+[assembly: BootstrapperApplication(typeof(GalmeVik.DorveRia))]
+
 namespace GalmeVik
 {
 	/// <summary>
