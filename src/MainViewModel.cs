@@ -1,5 +1,5 @@
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 using System;
@@ -487,7 +487,7 @@ namespace GalmeVik
 			if (e.Status < 0)
 			{
 				userHasCancelled = true;
-				SwitchView("Complete");
+				DorveRia.BootstrapperDispatcher.Invoke(() => SwitchView("Complete"));
 			}
 		}
 
@@ -815,7 +815,7 @@ namespace GalmeVik
 
 		void OnExecuteComplete(object sender, ExecuteCompleteEventArgs e)
 		{
-			SwitchView("Complete");
+			DorveRia.BootstrapperDispatcher.Invoke(() => SwitchView("Complete"));
 		}
 
 		void OnResolveSource(object sender, ResolveSourceEventArgs e)
