@@ -444,6 +444,7 @@ namespace GalmeVik
             {
                 optionsDataContext.RestoreLastInstallLocation();
                 SwitchView("Install");
+                return;
             }
             else if (FrameView == progressView)
             {
@@ -452,6 +453,7 @@ namespace GalmeVik
                 userHasCancelled = true;
                 ExitEnabled = false;
                 SwitchView("Complete");
+                return;
             }
             else if (FrameView == completeView && !userHasCancelled && !encounteredError && isInstall &&
                                                                     completeDataContext.LaunchApplication)
