@@ -54,9 +54,9 @@ namespace GalmeVik
 
         private static string ProgramFilesx86()
         {
-            // This variable is set only when a 32-bit process runs on a 64-bit OS, so there
-            // "ProgramFiles(x86)" is read; otherwise plain "ProgramFiles" is returned.
-            if (!String.IsNullOrEmpty(Environment.GetEnvironmentVariable("PROCESSOR_ARCHITEW6432")))
+            // "ProgramFiles(x86)" is set on a 64-bit OS for 32- and 64-bit processes alike; a
+            // 32-bit OS has only plain "ProgramFiles".
+            if (!String.IsNullOrEmpty(Environment.GetEnvironmentVariable("ProgramFiles(x86)")))
             {
                 return Environment.GetEnvironmentVariable("ProgramFiles(x86)");
             }
@@ -66,9 +66,11 @@ namespace GalmeVik
         private static string ProgramFiles()
         {
             string program64 = Environment.GetEnvironmentVariable("ProgramFiles");
-            // Drops the last six characters, so "C:\Program Files (x86)" becomes "C:\Program
-            // Files"; a value without that suffix is cut just the same.
-            return program64.Substring(0, program64.Length - 6);//need to remove (x86) part of the path
+            // A 32-bit process sees "C:\Program Files (x86)" here, so the " (x86)" suffix is
+            // dropped; a 64-bit process already sees "C:\Program Files".
+            if (program64.EndsWith(" (x86)"))
+                return program64.Substring(0, program64.Length - 6);
+            return program64;
         }
 
         public string ProductName

@@ -5,7 +5,7 @@ using Xunit;
 namespace GalmeVik.Tests
 {
 	/// <summary>
-	/// Sets the variables that Windows gives Burn's 32-bit process on a 64-bit system.
+	/// Sets the variables that Windows gives a 32-bit process on a 64-bit system.
 	/// </summary>
 	public class OptionsViewModelTests
 	{
@@ -16,9 +16,16 @@ namespace GalmeVik.Tests
 			Environment.SetEnvironmentVariable("PROCESSOR_ARCHITEW6432", "AMD64");
 		}
 
-		[Fact]
-		public void DefaultFolderFollowsProductNameAndArchitecture()
+		/// <summary>
+		/// A 64-bit process on the same system sees "C:\Program Files" and no PROCESSOR_ARCHITEW6432.
+		/// </summary>
+		[Theory]
+		[InlineData(@"C:\Program Files (x86)", "AMD64")]
+		[InlineData(@"C:\Program Files", null)]
+		public void DefaultFolderFollowsProductNameAndArchitecture(string programFiles, string processorArchitew6432)
 		{
+			Environment.SetEnvironmentVariable("ProgramFiles", programFiles);
+			Environment.SetEnvironmentVariable("PROCESSOR_ARCHITEW6432", processorArchitew6432);
 			OptionsViewModel viewModel = new OptionsViewModel();
 
 			viewModel.ProductName = "GalmeVikChinese 7.5";
