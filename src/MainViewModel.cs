@@ -476,7 +476,7 @@ namespace GalmeVik
 		{
 			if (isOldBundle)
 			{
-				Bootstrapper.Engine.Quit(0);
+				Bootstrapper.Engine.Quit(e.Status);
 				return;
 			}
 
@@ -666,16 +666,30 @@ namespace GalmeVik
         
 		void OnPlanComplete(object sender, PlanCompleteEventArgs e)
 		{
-			// Apply runs only after a plan succeeds. When status is negative, nothing further
-			// happens here.
+			// Apply runs only after a plan succeeds. A failed plan ends the silent uninstall with
+			// its status, or shows the Complete screen as failed.
 			if (e.Status >= 0)
 			{
 				Bootstrapper.Engine.Apply(IntPtr.Zero);
+			}
+			else if (isOldBundle)
+			{
+				Bootstrapper.Engine.Quit(e.Status);
+			}
+			else
+			{
+				encounteredError = true;
+				DorveRia.BootstrapperDispatcher.Invoke(() => SwitchView("Complete"));
 			}
 		}
 
 		void OnExecuteMsiMessage(object sender, ExecuteMsiMessageEventArgs e)
 		{
+			if (isOldBundle)
+			{
+				return;
+			}
+
 			if (e.MessageType == InstallMessage.ActionStart)
 			{
 				// This takes the third space-separated word of the action-start message, so it
@@ -696,6 +710,11 @@ namespace GalmeVik
 
 		void OnProgress(object sender, ProgressEventArgs e)
 		{
+			if (isOldBundle)
+			{
+				return;
+			}
+
 			progressDataContext.ProgressPercent = e.OverallPercentage;
 			if (userHasCancelled)
 			{
@@ -706,6 +725,11 @@ namespace GalmeVik
 
 		void OnExecuteProgress(object sender, ExecuteProgressEventArgs e)
 		{
+			if (isOldBundle)
+			{
+				return;
+			}
+
 			progressDataContext.ProgressPercent = e.ProgressPercentage;
 			if (userHasCancelled)
 			{
@@ -715,6 +739,11 @@ namespace GalmeVik
 
 		void OnCacheAcquireProgress(object sender, CacheAcquireProgressEventArgs e)
 		{
+			if (isOldBundle)
+			{
+				return;
+			}
+
 			progressDataContext.ProgressPercent = e.OverallPercentage;
 
 			// Ids carry a four-character suffix such as "_x64". For example, "Conveyor_x64"
@@ -730,6 +759,11 @@ namespace GalmeVik
 
 		void OnCacheAcquireBegin(object sender, CacheAcquireBeginEventArgs e)
 		{
+			if (isOldBundle)
+			{
+				return;
+			}
+
 			progressDataContext.ProgressPercent = 0;
 
 			string packageName = e.PackageOrContainerId.Substring(0, e.PackageOrContainerId.Length - 4);
@@ -738,6 +772,11 @@ namespace GalmeVik
 
 		void OnCacheAcquireComplete(object sender, CacheAcquireCompleteEventArgs e)
 		{
+			if (isOldBundle)
+			{
+				return;
+			}
+
 			progressDataContext.ProgressPercent = 100;
 
 			string packageName = e.PackageOrContainerId.Substring(0, e.PackageOrContainerId.Length - 4);
@@ -746,6 +785,11 @@ namespace GalmeVik
 
         void OnCacheComplete(object sender, CacheCompleteEventArgs e)
         {
+            if (isOldBundle)
+            {
+                return;
+            }
+
             progressDataContext.ProgressPercent = 100;
             progressDataContext.PackageName = "Download Complete";
             progressDataContext.ProgressText = "";
@@ -753,9 +797,8 @@ namespace GalmeVik
 
 		void OnError(object sender, ErrorEventArgs e)
 		{
-            // PackageId is sliced before the Netfx4Full check, so it must be at least four
-            // characters long.
-            string packageName = e.PackageId.Substring(0, e.PackageId.Length - 4);
+            // An error not tied to a package comes with no PackageId, and its title names none.
+            string packageName = e.PackageId != null && e.PackageId.Length >= 4 ? e.PackageId.Substring(0, e.PackageId.Length - 4) : e.PackageId;
             if (e.PackageId == "Netfx4Full")
             {
                 packageName = ".NET 4.0";
@@ -780,8 +823,9 @@ namespace GalmeVik
                 packageName = ".NET 4.0";                
             }
 
-            // Retry sets no flag. Cancel marks the run as failed.
+            // The choice is passed to the engine. Cancel also marks the run as failed.
             result = TopMostMessageBox.Show("Unable to continue installation, files are in use. Please close GalmeVik before continuing.", "Error " + (isInstall ? "Installing" : "Uninstalling") + " " + packageName, MessageBoxButtons.RetryCancel);
+            e.Result = result == DialogResult.Cancel ? Result.Cancel : Result.Retry;
             if (result == DialogResult.Cancel)
             {
                 encounteredError = true;
@@ -790,6 +834,11 @@ namespace GalmeVik
 
         void OnExecutePackageBegin(object sender, ExecutePackageBeginEventArgs e)
 		{
+			if (isOldBundle)
+			{
+				return;
+			}
+
 			progressDataContext.ProgressPercent = 0;
 									   
             string packageName = e.PackageId.Substring(0, e.PackageId.Length - 4);
@@ -812,6 +861,11 @@ namespace GalmeVik
 
 		void OnExecutePackageComplete(object sender, ExecutePackageCompleteEventArgs e)
 		{
+			if (isOldBundle)
+			{
+				return;
+			}
+
 			progressDataContext.ProgressPercent = 100;
 		}
 
@@ -822,6 +876,11 @@ namespace GalmeVik
 
 		void OnResolveSource(object sender, ResolveSourceEventArgs e)
 		{
+			if (isOldBundle)
+			{
+				return;
+			}
+
 			var architecture = install64Bit() ? "x64" : "x86";
 
 			// Only packages for the selected architecture that have a download source get
