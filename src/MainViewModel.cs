@@ -246,9 +246,10 @@ namespace GalmeVik
 		}
 
         /// <summary>
-        /// Index 0 in the architecture choice means x64. Any other index means x86.
+        /// Index 0 in the architecture choice means x64. Any other index means x86. A detected
+        /// install's architecture overrides the choice.
         /// </summary>
-        bool install64Bit() { return optionsDataContext.SelectedArchitecture == 0; }
+        bool install64Bit() { return installedArchitecture.Length > 0 ? installedArchitecture == "x64" : optionsDataContext.SelectedArchitecture == 0; }
 
         #region Commands
 
@@ -506,6 +507,10 @@ namespace GalmeVik
 			{
 				if (!isInstall)
 				{
+					if (e.State == Microsoft.Tools.WindowsInstallerXml.Bootstrapper.PackageState.Present)
+					{
+						installedArchitecture = e.PackageId.Substring(e.PackageId.Length - 3);
+					}
 					InstallEnabled = false;
 					UninstallEnabled = true;
 					return;
@@ -883,7 +888,7 @@ namespace GalmeVik
 
 			var architecture = install64Bit() ? "x64" : "x86";
 
-			// Only packages for the selected architecture that have a download source get
+			// Only packages for the planned architecture that have a download source get
 			// downloaded.
 			if (!string.IsNullOrEmpty(e.DownloadSource) && e.PackageOrContainerId.EndsWith(architecture))
 			{
