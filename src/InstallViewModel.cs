@@ -92,6 +92,9 @@ namespace GalmeVik
 				install_action = isUpgrade ? @"upgrade / install" : installEnabled ? @"install" : @"uninstall";
 				ModulesText = @"Modules to " + install_action;
 				RaisePropertyChanged("InstallEnabled");
+				RaisePropertyChanged("ConveyorDescVisible");
+				RaisePropertyChanged("AGVDescVisible");
+				RaisePropertyChanged("AStarDescVisible");
 			}
 		}
 
@@ -159,6 +162,7 @@ namespace GalmeVik
 			{
 				conveyorEnabled = value;
 				RaisePropertyChanged("ConveyorEnabled");
+				RaisePropertyChanged("ConveyorDescVisible");
 			}
 
 		}
@@ -173,6 +177,7 @@ namespace GalmeVik
 			{
 				agvEnabled = value;
 				RaisePropertyChanged("AGVEnabled");
+				RaisePropertyChanged("AGVDescVisible");
 			}
 		}
 
@@ -186,6 +191,7 @@ namespace GalmeVik
 			{
 				aStarEnabled = value;
 				RaisePropertyChanged("AStarEnabled");
+				RaisePropertyChanged("AStarDescVisible");
 			}
 		}
 

@@ -130,15 +130,17 @@ namespace GalmeVik
 
         private void Browse()
         {
-            FolderBrowserDialog dialog = new FolderBrowserDialog();
-            dialog.Description = "Select a destination folder";
-            dialog.ShowNewFolderButton = true;
-
-            var result = dialog.ShowDialog();
-
-            if (result == DialogResult.OK)
+            using (FolderBrowserDialog dialog = new FolderBrowserDialog())
             {
-                InstallLocation = dialog.SelectedPath;
+                dialog.Description = "Select a destination folder";
+                dialog.ShowNewFolderButton = true;
+
+                var result = dialog.ShowDialog();
+
+                if (result == DialogResult.OK)
+                {
+                    InstallLocation = dialog.SelectedPath;
+                }
             }
         }
 
