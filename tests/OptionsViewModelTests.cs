@@ -13,19 +13,17 @@ namespace GalmeVik.Tests
 		{
 			Environment.SetEnvironmentVariable("ProgramFiles", @"C:\Program Files (x86)");
 			Environment.SetEnvironmentVariable("ProgramFiles(x86)", @"C:\Program Files (x86)");
-			Environment.SetEnvironmentVariable("PROCESSOR_ARCHITEW6432", "AMD64");
 		}
 
 		/// <summary>
-		/// A 64-bit process on the same system sees "C:\Program Files" and no PROCESSOR_ARCHITEW6432.
+		/// A 64-bit process on the same system sees "C:\Program Files".
 		/// </summary>
 		[Theory]
-		[InlineData(@"C:\Program Files (x86)", "AMD64")]
-		[InlineData(@"C:\Program Files", null)]
-		public void DefaultFolderFollowsProductNameAndArchitecture(string programFiles, string processorArchitew6432)
+		[InlineData(@"C:\Program Files (x86)")]
+		[InlineData(@"C:\Program Files")]
+		public void DefaultFolderFollowsProductNameAndArchitecture(string programFiles)
 		{
 			Environment.SetEnvironmentVariable("ProgramFiles", programFiles);
-			Environment.SetEnvironmentVariable("PROCESSOR_ARCHITEW6432", processorArchitew6432);
 			OptionsViewModel viewModel = new OptionsViewModel();
 
 			viewModel.ProductName = "GalmeVikChinese 7.5";
