@@ -386,7 +386,7 @@ namespace GalmeVik
 					else
 					{
 						completeDataContext.CompleteText = (isInstall ? "Installation" : "Uninstallation") + " Complete";
-						completeDataContext.LaunchEnabled = isInstall ? true : false;
+						completeDataContext.LaunchEnabled = isInstall;
 					}
 					{
 						ExitName = "Close";
@@ -820,8 +820,6 @@ namespace GalmeVik
 
         void OnExecuteFilesInUse(object sender, ExecuteFilesInUseEventArgs e)
         {
-            DialogResult result = DialogResult.None;
-
             string packageName = e.PackageId.Substring(0, e.PackageId.Length - 4);
             if (e.PackageId == "Netfx4Full")
             {
@@ -829,7 +827,7 @@ namespace GalmeVik
             }
 
             // The choice is passed to the engine. Cancel also marks the run as failed.
-            result = TopMostMessageBox.Show("Unable to continue installation, files are in use. Please close GalmeVik before continuing.", "Error " + (isInstall ? "Installing" : "Uninstalling") + " " + packageName, MessageBoxButtons.RetryCancel);
+            DialogResult result = TopMostMessageBox.Show("Unable to continue installation, files are in use. Please close GalmeVik before continuing.", "Error " + (isInstall ? "Installing" : "Uninstalling") + " " + packageName, MessageBoxButtons.RetryCancel);
             e.Result = result == DialogResult.Cancel ? Result.Cancel : Result.Retry;
             if (result == DialogResult.Cancel)
             {

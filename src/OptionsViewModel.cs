@@ -22,7 +22,6 @@ namespace GalmeVik
         public OptionsViewModel()
         {  
             BrowseCommand.RaiseCanExecuteChanged();
-            selectedArchitecture = 0;
             bool is64Bit = Is64Bit();
             architectureEnabled = is64Bit;
             // Index 0 means 64-bit and 1 means 32-bit; on a 32-bit OS the choice is forced to 1
