@@ -647,21 +647,21 @@ namespace GalmeVik
 			{
 				// A module is planned only when it is ticked and still enabled. A locked module,
 				// whether already installed or absent, gets None.
-				var package = ( this.installDataContext.InstallConveyor && this.installDataContext.ConveyorEnabled &&
+				var planModule = ( this.installDataContext.InstallConveyor && this.installDataContext.ConveyorEnabled &&
 				                e.PackageId.EndsWith(architecture) );
-				e.State = package ? (isInstall ? Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Present : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Absent) : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.None;
+				e.State = planModule ? (isInstall ? Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Present : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Absent) : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.None;
 			}
 			else if (e.PackageId.StartsWith("AGV"))//AGV
 			{
-				var package = ( this.installDataContext.InstallAGV && this.installDataContext.AGVEnabled &&
+				var planModule = ( this.installDataContext.InstallAGV && this.installDataContext.AGVEnabled &&
 								e.PackageId.EndsWith(architecture) );
-				e.State = package ? (isInstall ? Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Present : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Absent) : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.None;
+				e.State = planModule ? (isInstall ? Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Present : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Absent) : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.None;
 			}
 			else if (e.PackageId.StartsWith("AStar"))
 			{
-				var package = ( this.installDataContext.InstallAStar && this.installDataContext.AStarEnabled &&
+				var planModule = ( this.installDataContext.InstallAStar && this.installDataContext.AStarEnabled &&
 								e.PackageId.EndsWith(architecture) );
-				e.State = package ? (isInstall ? Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Present : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Absent) : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.None;
+				e.State = planModule ? (isInstall ? Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Present : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Absent) : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.None;
 			}
 			else if (e.PackageId.StartsWith("GalmeVik"))
 			{
