@@ -507,7 +507,7 @@ namespace GalmeVik
 			{
 				if (!isInstall)
 				{
-					if (e.State == Microsoft.Tools.WindowsInstallerXml.Bootstrapper.PackageState.Present)
+					if (e.State == PackageState.Present)
 					{
 						installedArchitecture = e.PackageId.Substring(e.PackageId.Length - 3);
 					}
@@ -516,7 +516,7 @@ namespace GalmeVik
 					return;
 				}
 
-				if (e.State == Microsoft.Tools.WindowsInstallerXml.Bootstrapper.PackageState.Absent)
+				if (e.State == PackageState.Absent)
 				{
 					// An Absent package for one architecture must not undo an install already
 					// found for the other.
@@ -529,7 +529,7 @@ namespace GalmeVik
 					isInstall = true;
 					InstallEnabled = true;
 				}
-				else if (e.State == Microsoft.Tools.WindowsInstallerXml.Bootstrapper.PackageState.Present)
+				else if (e.State == PackageState.Present)
 				{
 					installedArchitecture = e.PackageId.Substring(e.PackageId.Length - 3);
 					isInstall = false;
@@ -563,14 +563,14 @@ namespace GalmeVik
 					if (e.PackageId == "Conveyor_" + architecture)
 					{
 						installDataContext.InstallConveyor = true;
-						if (e.State == Microsoft.Tools.WindowsInstallerXml.Bootstrapper.PackageState.Present)
+						if (e.State == PackageState.Present)
 						{
 							installDataContext.ConveyorEnabled = false;
 						}
 					}
 					else if (e.PackageId == "AGV_" + architecture)	//is AGV?
 					{
-						if (e.State == Microsoft.Tools.WindowsInstallerXml.Bootstrapper.PackageState.Present)
+						if (e.State == PackageState.Present)
 						{
 							installDataContext.AGVEnabled = false;
 							installDataContext.InstallAGV = true;
@@ -578,7 +578,7 @@ namespace GalmeVik
 					}
 					else if (e.PackageId == "AStar_" + architecture) //is AStar?
 					{
-						if (e.State == Microsoft.Tools.WindowsInstallerXml.Bootstrapper.PackageState.Present)
+						if (e.State == PackageState.Present)
 						{
 							installDataContext.AStarEnabled = false;
 							installDataContext.InstallAStar = true;
@@ -589,7 +589,7 @@ namespace GalmeVik
 				{
 					if (e.PackageId == "Conveyor_" + architecture)
 					{
-						if (e.State == Microsoft.Tools.WindowsInstallerXml.Bootstrapper.PackageState.Absent)
+						if (e.State == PackageState.Absent)
 						{
 							installDataContext.ConveyorEnabled = false;
 						}
@@ -600,7 +600,7 @@ namespace GalmeVik
 					}
 					else if (e.PackageId == "AGV_" + architecture)
 					{
-						if (e.State == Microsoft.Tools.WindowsInstallerXml.Bootstrapper.PackageState.Absent)
+						if (e.State == PackageState.Absent)
 						{
 							installDataContext.AGVEnabled = false;
 						}
@@ -611,7 +611,7 @@ namespace GalmeVik
 					}
 					else if (e.PackageId == "AStar_" + architecture)
 					{
-						if (e.State == Microsoft.Tools.WindowsInstallerXml.Bootstrapper.PackageState.Absent)
+						if (e.State == PackageState.Absent)
 						{
 							installDataContext.AStarEnabled = false;
 						}
@@ -628,7 +628,7 @@ namespace GalmeVik
 		{
 			if (isOldBundle)
 			{
-				e.State = Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.None;
+				e.State = RequestState.None;
 				return;
             }
             // The id suffix chooses which architecture's packages are acted on. Every other
@@ -637,11 +637,11 @@ namespace GalmeVik
 
             if (e.PackageId.StartsWith("HC"))
 			{
-				e.State = e.PackageId.EndsWith(architecture) ? (isInstall ? Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Present : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Absent) : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.None;
+				e.State = e.PackageId.EndsWith(architecture) ? (isInstall ? RequestState.Present : RequestState.Absent) : RequestState.None;
 			}
 			else if (e.PackageId.StartsWith("VSM"))
 			{
-				e.State = e.PackageId.EndsWith(architecture) ? (isInstall ? Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Present : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Absent) : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.None;
+				e.State = e.PackageId.EndsWith(architecture) ? (isInstall ? RequestState.Present : RequestState.Absent) : RequestState.None;
 			}
 			else if (e.PackageId.StartsWith("Conveyor"))//Conveyor
 			{
@@ -649,23 +649,23 @@ namespace GalmeVik
 				// whether already installed or absent, gets None.
 				var planModule = ( this.installDataContext.InstallConveyor && this.installDataContext.ConveyorEnabled &&
 				                e.PackageId.EndsWith(architecture) );
-				e.State = planModule ? (isInstall ? Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Present : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Absent) : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.None;
+				e.State = planModule ? (isInstall ? RequestState.Present : RequestState.Absent) : RequestState.None;
 			}
 			else if (e.PackageId.StartsWith("AGV"))//AGV
 			{
 				var planModule = ( this.installDataContext.InstallAGV && this.installDataContext.AGVEnabled &&
 								e.PackageId.EndsWith(architecture) );
-				e.State = planModule ? (isInstall ? Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Present : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Absent) : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.None;
+				e.State = planModule ? (isInstall ? RequestState.Present : RequestState.Absent) : RequestState.None;
 			}
 			else if (e.PackageId.StartsWith("AStar"))
 			{
 				var planModule = ( this.installDataContext.InstallAStar && this.installDataContext.AStarEnabled &&
 								e.PackageId.EndsWith(architecture) );
-				e.State = planModule ? (isInstall ? Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Present : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Absent) : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.None;
+				e.State = planModule ? (isInstall ? RequestState.Present : RequestState.Absent) : RequestState.None;
 			}
 			else if (e.PackageId.StartsWith("GalmeVik"))
 			{
-                e.State = e.PackageId.EndsWith(architecture) ? (isInstall ? Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Present : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Absent) : Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.None;                
+                e.State = e.PackageId.EndsWith(architecture) ? (isInstall ? RequestState.Present : RequestState.Absent) : RequestState.None;                
             }
         }
         
